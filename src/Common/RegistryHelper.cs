@@ -2,7 +2,6 @@ using System;
 using Microsoft.Win32;
 using PelraRix.Core;
 using PelraRix.Model;
-using PelraRix.Properties;
 using System.Reflection;
 
 namespace PelraRix.Common
