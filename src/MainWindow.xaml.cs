@@ -168,6 +168,7 @@ namespace PelraRix
             junkGroups = new ObservableCollection<JunkGroup>();
             this.lvDataBinding.ItemsSource = junkGroups;
 
+            this._TotalSections = 0;
             foreach (var group in groups)
             {
                 this._TotalSections += group.TotalLocations;
