@@ -1,0 +1,8 @@
+namespace PelraRix.Common
+{
+    public enum AppStatus
+    {
+        Trail,
+        LocalRegistered
+    }
+}
