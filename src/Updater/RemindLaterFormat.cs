@@ -1,0 +1,9 @@
+namespace PelraRix.Updater
+{
+    public enum RemindLaterFormat
+    {
+        Minutes,
+        Hours,
+        Days
+    }
+}
