@@ -48,6 +48,7 @@ namespace Microsoft.Shell
         {
             if (_mutex != null)
             {
+                _mutex.ReleaseMutex();
                 _mutex.Close();
                 _mutex = null;
             }
