@@ -24,12 +24,13 @@ namespace PelraRix.Core
         }
 
         /// <summary>
-        /// Call before a new scan. It clears the stop flag left by Stop and restarts the location
+        /// Call before a new scan. It clears the stop flags left by Stop and restarts the location
         /// counter used as the progress value.
         /// </summary>
         public void Reset()
         {
             _stopped = false;
+            _enumerator._stopped = false;
             _enumerator.locationCount = 0;
         }
 
@@ -98,23 +99,23 @@ namespace PelraRix.Core
             }
             double l = length / (1024 * 1024);
 
-            if (l > 50 && l < 100)
+            if (l >= 50 && l < 100)
             {
                 index = 1;
             }
-            else if (l > 100 && l < 150)
+            else if (l >= 100 && l < 150)
             {
                 index = 2;
             }
-            else if (l > 150 && l < 200)
+            else if (l >= 150 && l < 200)
             {
                 index = 3;
             }
-            else if (l > 200 && l < 300)
+            else if (l >= 200 && l < 300)
             {
                 index = 4;
             }
-            else if (l > 300)
+            else if (l >= 300)
             {
                 index = 5;
             }
@@ -187,7 +188,7 @@ namespace PelraRix.Core
         public delegate void ProgressUpdate(int value, string text);
         public event ProgressUpdate OnProgressUpdate;
         public int locationCount;
-        private bool _stopped;
+        public bool _stopped;
 
         public void Stop()
         {
@@ -213,7 +214,7 @@ namespace PelraRix.Core
                 {
                     try
                     {
-                        foreach (string subDir in Directory.GetDirectories(root, "*", option))
+                        foreach (string subDir in Directory.GetDirectories(root, "*", SearchOption.TopDirectoryOnly))
                         {
                             if (!dirs.Contains(subDir))
                                 dirs.Enqueue(subDir);
@@ -327,9 +328,9 @@ namespace PelraRix.Core
                             if (location.IgnoreFiles != null && location.IgnoreFiles.Count > 0 && location.IgnoreFiles.Contains(fileInfo.Extension))
                             { continue; }
 
-                            // Here IgnoreFolders is matched against the file's full directory
-                            // path, not against the folder name as in GetFilesNew.
-                            if (location.IgnoreFolders != null && location.IgnoreFolders.Count > 0 && location.IgnoreFolders.Contains(fileInfo.DirectoryName))
+                            // As in GetFilesNew, a file anywhere below a folder named in
+                            // IgnoreFolders is left out.
+                            if (location.IgnoreFolders != null && location.IgnoreFolders.Count > 0 && (fileInfo.DirectoryName + Path.DirectorySeparatorChar).Substring(location.DirPath.Length).Split(Path.DirectorySeparatorChar).Any(location.IgnoreFolders.Contains))
                             { continue; }
                             if (OnProgressUpdate != null) OnProgressUpdate(locationCount, fileInfo.FullName);
 

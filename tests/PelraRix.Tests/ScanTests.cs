@@ -116,6 +116,31 @@ namespace PelraRix.Tests
         }
 
         [Fact]
+        public void AStopThatNoWalkTookIsClearedByReset()
+        {
+            var cleaner = new Cleaner();
+            cleaner.Stop();
+
+            List<JunkGroup> groups = Run(cleaner, false);
+
+            Assert.Equal(3, TempSection(groups).JunkFiles.Count);
+        }
+
+        [Fact]
+        public void CleanLeavesTheFilesBelowAnIgnoredFolderName()
+        {
+            Directory.CreateDirectory(Path.Combine(_temp, "sub", "deeper"));
+            File.WriteAllBytes(Path.Combine(_temp, "sub", "deeper", "e.tmp"), new byte[100]);
+            var location = new JunkLocation { DirPath = _temp, FileType = "*.*", Option = SearchOption.AllDirectories, IgnoreFolders = new List<string> { "sub" } };
+
+            new DirectoryEnumerator().FindLocationJunk(location, true, "10101");
+
+            Assert.False(File.Exists(Path.Combine(_temp, "a.tmp")));
+            Assert.True(File.Exists(Path.Combine(_temp, "sub", "c.tmp")));
+            Assert.True(File.Exists(Path.Combine(_temp, "sub", "deeper", "e.tmp")));
+        }
+
+        [Fact]
         public void LockedFilesCountOnlyUnderCode10103AndIgnoredExtensionsNever()
         {
             File.WriteAllBytes(Path.Combine(_temp, "d.log"), new byte[500]);
