@@ -125,7 +125,7 @@ namespace PelraRix
             {
                 if (string.IsNullOrEmpty(PelraRix.AppSettings.Settings.Default.UpdatePath))
                 {
-                    Updater.AutoUpdater.Start("http://www.updates.example/online/Update/UpdateInfo.xml");
+                    Updater.AutoUpdater.Start("https://www.updates.example/online/Update/UpdateInfo.xml");
                 }
                 else
                 {
@@ -378,7 +378,6 @@ namespace PelraRix
 
         private void Cleaner_HasStopped()
         {
-            _computing = false;
             if (MainWorker.IsBusy)
             {
                 this.Dispatcher.BeginInvoke(new Action(delegate ()
@@ -579,7 +578,7 @@ namespace PelraRix
                 if (string.IsNullOrEmpty(PelraRix.AppSettings.Settings.Default.UpdatePath))
                 {
                     Updater.AutoUpdater.IgnoreReminder = true;
-                    Updater.AutoUpdater.Start("http://www.updates.example/online/Update/UpdateInfo.xml");
+                    Updater.AutoUpdater.Start("https://www.updates.example/online/Update/UpdateInfo.xml");
                 }
                 else
                 {
