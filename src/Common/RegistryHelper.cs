@@ -95,15 +95,17 @@ namespace PelraRix.Common
         public static object GetRegistryKeyValue(string keyName)
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Renrino\\ST Cleaner");
-
-                return key.GetValue(keyName);
+            object value = key.GetValue(keyName);
+            key.Close();
+            return value;
         }
 
         public static void SetRegistryKeyValue(string keyName, object value)
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Renrino\\ST Cleaner", true);
-            key.OpenSubKey(keyName, true);
+            key.OpenSubKey(keyName, true)?.Close();
             key.SetValue(keyName, value);
+            key.Close();
         }
 
         /// <summary>
@@ -141,7 +143,8 @@ namespace PelraRix.Common
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Renrino\\ST Cleaner");
             if (key == null) return true;
-            else return false;
+            key.Close();
+            return false;
         }
 
         /// <summary>
